@@ -1,3 +1,4 @@
+using System;
 using System.Text;
 using System.Runtime.InteropServices;
 
@@ -36,13 +37,14 @@ namespace StaticCode
                 filePath = IniHelper.G_IniFileName;
             }
 
-            // The capacity must match the nSize passed below, or the API could write past the
-            // buffer. Longer values come back truncated to fit.
-            StringBuilder temp = new StringBuilder(1024);
-            // The returned length is ignored, so a missing file, section or key simply yields def.
-            // A null def yields an empty string.
-            IniHelper.GetPrivateProfileString(section, key, def, temp, 1024, filePath);
-            return temp.ToString();
+            // The buffer must hold the 1024 characters of the nSize passed below, or the API could
+            // write past it. Longer values come back truncated to fit.
+            IntPtr temp = Marshal.AllocHGlobal(1024 * sizeof(char));
+            // Reading back the returned length, not up to the first NUL, keeps every key name when
+            // key is null. A missing file, section or key yields def; a null def yields "".
+            string value = Marshal.PtrToStringAuto(temp, IniHelper.GetPrivateProfileString(section, key, def, temp, 1024, filePath));
+            Marshal.FreeHGlobal(temp);
+            return value;
         }
 
         /// <summary>
@@ -117,7 +119,7 @@ namespace StaticCode
         /// <param name="lpFileName">Ini配置文件名（须提供该文件的完整路径）</param>
         /// <returns>返回所获取的值的长度</returns>
         [DllImport("kernel32", CharSet = CharSet.Auto)]
-        static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, StringBuilder lpReturnedString, int nSize, string lpFileName);
+        static extern int GetPrivateProfileString(string lpAppName, string lpKeyName, string lpDefault, IntPtr lpReturnedString, int nSize, string lpFileName);
 
         /// <summary>
         /// 写入Ini文件

@@ -22,6 +22,13 @@ public class IniHelperTests : IDisposable
     }
 
     [Fact]
+    public void ReadWithKeyNullListsTheKeyNames()
+    {
+        File.WriteAllText(_path, "[s]\na=1\n名称=2\n[t]\nc=3\n");
+        Assert.Equal("a\0名称\0", IniHelper.M_Read("s", null, "", _path));
+    }
+
+    [Fact]
     public void WriteCreatesTheFileAndUpdatesOrAddsKeysAndSections()
     {
         Assert.NotEqual(0, IniHelper.M_Write("s", "k", "1", _path));
